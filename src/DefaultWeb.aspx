@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="DefaultWeb.aspx.cs" Inherits="ElsaRa.DefaultWeb" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="DefaultWebAlroren.aspx.cs" Inherits="ElsaRa.DefaultWebAlroren" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="DefaultWebLorvanor.aspx.cs" Inherits="ElsaRa.DefaultWebLorvanor" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="PoukazAlroren.aspx.cs" Inherits="ElsaRa.PoukazAlroren" %>

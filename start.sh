@@ -11,6 +11,7 @@ trap 'exit' INT TERM
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 cd "$RUN"
 fastcgi-mono-server4 --applications=/:"$ROOT/src" --socket=tcp:127.0.0.1:9000 >site.log 2>&1 &
+fastcgi-mono-server4 --applications=/:"$ROOT/stubs/registration" --socket=tcp:127.0.0.1:9001 >registration.log 2>&1 &
 cat >nginx.conf <<CONF
 daemon off;
 pid $RUN/nginx.pid;
@@ -22,6 +23,10 @@ http {
     server {
         listen 127.0.0.1:8080;
         location / { fastcgi_pass 127.0.0.1:9000; include fastcgi.conf; }
+    }
+    server {
+        listen 127.0.0.1:8081;
+        location / { fastcgi_pass 127.0.0.1:9001; include fastcgi.conf; }
     }
 }
 CONF

@@ -7,11 +7,13 @@ cd "$(dirname "$0")"
 ROOT=$PWD RUN=$PWD/run
 mkdir -p "$RUN"
 xbuild /nologo /v:quiet src/ElsaRa.csproj >"$RUN/build.log" || { cat "$RUN/build.log"; exit 1; }
+mcs -out:"$RUN/SqlServer.exe" stubs/sqlserver/SqlServer.cs >"$RUN/build-sqlserver.log" || { cat "$RUN/build-sqlserver.log"; exit 1; }
 trap 'exit' INT TERM
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 cd "$RUN"
 fastcgi-mono-server4 --applications=/:"$ROOT/src" --socket=tcp:127.0.0.1:9000 >site.log 2>&1 &
 fastcgi-mono-server4 --applications=/:"$ROOT/stubs/registration" --socket=tcp:127.0.0.1:9001 >registration.log 2>&1 &
+mono SqlServer.exe "$ROOT/src/App_Data/Links.sql" >sqlserver.log 2>&1 &
 cat >nginx.conf <<CONF
 daemon off;
 pid $RUN/nginx.pid;

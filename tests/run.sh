@@ -4,12 +4,13 @@
 cd "$(dirname "$0")/.."
 SITE=http://127.0.0.1:8080
 WS=http://127.0.0.1:8081/VelnetraRegistrationWEB.asmx
-setsid ./start.sh >/dev/null 2>&1 &
+setsid ./start.sh &
 PID=$!
 trap 'kill -- -$PID 2>/dev/null' EXIT
 for i in $(seq 180); do
-    kill -0 $PID 2>/dev/null || { echo "start.sh failed"; cat run/build.log; exit 1; }
-    curl -sf -o /dev/null $SITE/VelneTraCZ.aspx && curl -sf -o /dev/null -d userName= $WS/GetAccountInfo && break
+    kill -0 $PID 2>/dev/null || { echo "start.sh failed"; exit 1; }
+    curl -sf -o /dev/null $SITE/VelneTraCZ.aspx && curl -sf -o /dev/null -d userName= $WS/GetAccountInfo &&
+        (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break
     sleep 1
 done
 passed=0 failed=0
@@ -76,6 +77,18 @@ check "voucher, code not 8 characters" "$(post PoukazAlroren.aspx 'jmeno=eva&hes
 check "voucher, unknown code" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=NEZNAMY1')" 'err" value="Zadaný kód je neplatný"'
 check "voucher, wrong password" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=x&sms=POUKAZ02')" 'err" value="Uživatelské jméno nebo heslo'
 check "voucher expired" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUKAZ02')" 'err" value="Platnost poukazu vypršela"'
+
+# 7. Friendly links: stored once, then the name is taken; the method's own refusals
+link() { # old link, new name: what the page shows
+    curl -s --data-urlencode "oldlink=$1" --data-urlencode "newlink=$2" $SITE/FriendlyLinks.aspx | grep -o '<p id="result">[^<]*'
+}
+OLD='http://service.example/player.aspx?link=album%3D42&src=web'
+check "FriendlyLinks layout" "$(curl -s $SITE/FriendlyLinks.aspx)" 'id="ctl00_NavigationMenu"'
+check "friendly link" "$(link "$OLD" 'Moje Album_2 (live)!')" ">http://service.example/lp/moje-album-2-live-"
+check "friendly link taken" "$(link "$OLD" 'moje album 2 live ')" ">Duplicate nice link"
+check "empty old link" "$(link '' 'x')" ">ERROR: Empty link!"
+check "empty new name" "$(link "$OLD" '')" ">ERROR: Empty new link!"
+check "old link without link=" "$(link 'http://service.example/player.aspx?id=1&a=2' 'y')" ">The link has incorrect format!"
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

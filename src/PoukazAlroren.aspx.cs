@@ -8,7 +8,7 @@ namespace ElsaRa
                               "Povedlo se",
                               "Tento kód již byl použit",
                               "Zadaný kód je neplatný",
-                              "Uživatelské jméno nebo heslo nebylo zadáno správně nebo u6ivatel není registrován",
+                              "Uživatelské jméno nebo heslo nebylo zadáno správně nebo uživatel není registrován",
                               "Neautorizováno",
                               "Platnost poukazu vypršela",
                               "Aktuální typ účtu na VelneTrau neumožňuje použít tento poukaz",

@@ -75,7 +75,7 @@ check "seznamcz" "$(post ChangePassword.aspx 'jmeno=jana@seznam.example&hesloold
 check "orangesk" "$(post ChangePassword.aspx 'jmeno=peter&hesloold=tajne3&heslo=x')" 'err" value="Jste uživatelem VelneTrau přihlášeným přes Orange.'
 check "voucher, code not 8 characters" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUKAZ')" 'err" value="Zadaný kód je neplatný"'
 check "voucher, unknown code" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=NEZNAMY1')" 'err" value="Zadaný kód je neplatný"'
-check "voucher, wrong password" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=x&sms=POUKAZ02')" 'err" value="Uživatelské jméno nebo heslo'
+check "voucher, wrong password" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=x&sms=POUKAZ02')" 'err" value="Uživatelské jméno nebo heslo nebylo zadáno správně nebo uživatel není registrován"'
 check "voucher expired" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUKAZ02')" 'err" value="Platnost poukazu vypršela"'
 
 # 7. Friendly links: stored once, then the name is taken; the method's own refusals

@@ -48,7 +48,7 @@ check "Lorvanor, account" "$(account lucie)" 'Channel="lorvanor" AccountType="2"
 for pair in 'hesloold=tajne1&heslo=nove1' 'hesloold=nove1&heslo=nove2'; do
     check "ChangePassword $pair" "$(post ChangePassword.aspx "jmeno=novak&$pair")" 'errTitle" value="Změna hesla úspěšně provedena"'
 done
-# 6. Voucher: 30 more days of account type 2, reverting to type 1; the code is then used up
+# 6. Voucher: 30 more days of account type 2; the code is then used up
 check "Voucher" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUK AZ01')" "Location: http://www.service.example/portal/PoukazSuccessAlroren.aspx"
 check "Voucher, account" "$(account eva)" 'AccountType="2" RevertAccountAfter="2099-07-30T00:00:00"'
 check "Voucher used" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUKAZ01')" 'err" value="Tento kód již byl použit"'

@@ -118,7 +118,9 @@ public class VelnetraRegistrationWEB : WebService
             int classId = 0;
             foreach (XmlElement a in data.DocumentElement.GetElementsByTagName("account"))
                 classId = Math.Max(classId, int.Parse(a.GetAttribute("ClassId")));
-            data.DocumentElement.AppendChild(data.CreateElement("account")).Attributes.Append(data.CreateAttribute("UserName")).Value = userName;
+            XmlElement account = data.CreateElement("account");
+            account.SetAttribute("UserName", userName);
+            data.DocumentElement.AppendChild(account);
             return Store(userName, "Password", password, "ClassId", classId + 1, "AccountType", accountType, "Country", country,
                 "RegDate", regDate, "Email", email, "MSISDN", msisdn, "Sex", sex, "Psc", psc, "Channel", channel,
                 "Action", action, "Src", src, "Src2", src2, "RegStep", regStep);

@@ -78,7 +78,7 @@ namespace ElsaRa
 			Response.Write("<body onload=document.forms[0].submit();>");
 			Response.Write("<form name=\"Form\" method=post action=\"http://www.velnetra.example/PageError.aspx\">");
 			Response.Write(string.Format("<input type=hidden name=\"jmeno\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(jmeno)));
-			Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(heslo)));
+			Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", ""));
 			Response.Write(string.Format("<input type=hidden name=\"pohlavi\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(pohlaviStr)));
 			Response.Write(string.Format("<input type=hidden name=\"validate\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(email)));
 			Response.Write(string.Format("<input type=hidden name=\"sms\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(token)));
@@ -110,12 +110,13 @@ namespace ElsaRa
 
             if (!String.IsNullOrEmpty(strRequest))
             {
+                string loggedRequest = System.Text.RegularExpressions.Regex.Replace(strRequest, "(heslo[^=&]*=)[^&]*", "$1***");
                 try {
                     File.AppendAllText(
                         "C:\\inetpub\\wwwroot\\player.velnetra.example\\logs\\DefaultWeb_MJWeb_entry.txt",
                         string.Format("{0}|{1}\n",
                             DateTime.Now.ToString("yyyyMMdd HH:mm:ss"),
-                            strRequest
+                            loggedRequest
                     ));
                 } catch { }
 
@@ -126,7 +127,7 @@ namespace ElsaRa
                         { "Script", "ElsaRa.DefaultWeb.aspx.cs" },
                         { "Step", "Entry" },
                         { "SessionID", sessionID },
-                        { "Desc", HttpUtility.HtmlEncode(SharedCode.Convert2Base64(strRequest)) }
+                        { "Desc", HttpUtility.HtmlEncode(SharedCode.Convert2Base64(loggedRequest)) }
                     };
 
                     SharedCode.HttpPost("http://www.velnetra.example/ProcessLog.aspx", dict);

@@ -70,7 +70,7 @@ namespace ElsaRa
         	HttpContext.Current.Response.Write("<body onload=document.forms[0].submit();>");
 	        HttpContext.Current.Response.Write("<form name=\"Form\" method=post action=\"http://www.music-portal.example/portal/RegErrorLorvanor.aspx\">");
 	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"jmeno\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(jmeno)));
-	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(heslo)));
+	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", ""));
 	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"pohlavi\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(pohlaviStr)));
 	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"validate\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(email)));
 	        HttpContext.Current.Response.Write(string.Format("<input type=hidden name=\"sms\" value=\"{0}\">", HttpUtility.HtmlAttributeEncode(token)));

@@ -37,7 +37,7 @@ namespace ElsaRa
             Response.Write("<body onload=document.forms[0].submit();>");
             Response.Write("<form name=\"Form\" method=post action=\"http://www.service.example/portal/PoukazErrorAlroren.aspx\">");
             Response.Write(string.Format("<input type=hidden name=\"jmeno\" value=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(jmeno)));
-            Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(heslo)));
+            Response.Write(string.Format("<input type=hidden name=\"heslo\" value=\"{0}\">", ""));
             Response.Write(string.Format("<input type=hidden name=\"pohlavi\" value=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(pohlaviStr)));
             Response.Write(string.Format("<input type=hidden name=\"validate\" value=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(email)));
             Response.Write(string.Format("<input type=hidden name=\"sms\" value=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(token)));

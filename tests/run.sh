@@ -28,7 +28,7 @@ done
 
 # What a form page answers: the redirect's Location, or the auto-submitting form's action and fields
 post() { # page, form data
-    curl -s -D - -d "$2" $SITE/$1 | grep -oE '^Location: [^[:space:]]+|action="[^"]*"|name="(err|errTitle)" value="[^"]*"'
+    curl -s -D - -d "$2" $SITE/$1 | grep -oE '^Location: [^[:space:]]+|action="[^"]*"|name="(err|errTitle|heslo)" value="[^"]*"'
 }
 # What the registration service stand-in holds of an account
 account() { curl -s -d "userName=$1" $WS/GetAccountInfo; }
@@ -37,6 +37,7 @@ OK=http://www.velnetra.example/VelneTraCZweb.aspx?registrace=1
 # 2. Web registration, with an SMS code and with an e-mail code; the name is then taken
 check "DefaultWeb, SMS code" "$(post DefaultWeb.aspx 'jmeno=karel&heslo=k1&validate=karel@mail.example&pohlavi=muz&sms=SMSKOD01&psc=11000&Link=lp1')" "Location: $OK"
 check "DefaultWeb, account" "$(account karel)" 'Channel="" AccountType="0"'
+check "DefaultWeb, entry log without the password" "$(tail -1 run/*DefaultWeb_MJWeb_entry.txt)" '|jmeno=karel&heslo=***&validate='
 check "DefaultWeb, e-mail code" "$(post DefaultWeb.aspx 'jmeno=nova&heslo=n1&validate=Nova@mail.example&pohlavi=zena&sms=MAILKOD1')" "Location: $OK"
 # 3. Alroren registration: 14-day trial of account type 2
 check "Alroren" "$(post DefaultWebAlroren.aspx 'jmeno=alena&heslo=a1&validate=alena@mail.example&sms=SMSKOD03&agree=on')" "Location: http://shop.service.example/download/VelneTraCZWebAlroren.aspx"
@@ -67,6 +68,9 @@ check "e-mail taken" "$(post DefaultWeb.aspx "jmeno=jiri&heslo=j1&validate=novak
 check "e-mail differs" "$(post DefaultWeb.aspx "$WEB&sms=MAILKOD2")" 'err" value="Zadaná e-mailová adresa se neshoduje s adresou, na kterou byl zaslán registrační kód"'
 check "name taken" "$(post DefaultWeb.aspx "jmeno=KAREL&heslo=j1&validate=jiri@mail.example&sms=SMSKOD02")" 'err" value="Takov&#253;to uživatel již existuje"'
 check "Lorvanor, name taken" "$(post DefaultWebLorvanor.aspx "jmeno=alena&heslo=j1&sms=SMSKOD02")" 'action="http://www.music-portal.example/portal/RegErrorLorvanor.aspx"'
+for page in DefaultWeb DefaultWebAlroren DefaultWebLorvanor PoukazAlroren; do
+    check "$page, refusal without the password" "$(post $page.aspx "$WEB&sms=KOD")" 'heslo" value=""'
+done
 
 # Refusals of the password change and of the voucher
 check "wrong old password" "$(post ChangePassword.aspx 'jmeno=novak&hesloold=tajne1&heslo=x')" 'err" value="Nesprávná kombinace jména a hesla"'

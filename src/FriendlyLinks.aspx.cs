@@ -68,7 +68,7 @@ namespace ElsaRa
 
             string test = "http://service.example/lp/" + niceName;
 
-            string DALconnectionString = "Server=localhost;Database=velnetra;User ID=<db-user>;Password=<db-password>;Trusted_Connection=False;";
+            string DALconnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["velnetra"].ConnectionString;
             using (SqlConnection conn = new SqlConnection(DALconnectionString))
             {
                 conn.Open();

@@ -152,6 +152,11 @@ namespace ElsaRa
                 string revertAfterWeb = (accountNodes[0].Attributes["RevertAccountAfter"] == null) ? "" : accountNodes[0].Attributes["RevertAccountAfter"].Value;
                 System.DateTime revertAfter = (revertAfterWeb == "") ? System.DateTime.Now : System.Convert.ToDateTime(accountNodes[0].Attributes["RevertAccountAfter"].Value.Substring(0, 10));
                 int accountTypeResult = accMan.SetAccountType(jmeno, 2, revertAfter, intType, "alroren", accountNodes[0].Attributes["Country"].Value, false, false);
+                if (accountTypeResult != 1)
+                {
+                    ReturnError("Neidentifikovaný problém", jmeno, heslo, pohlaviStr, email, token, psc, web, sessionID, "Error: 5");
+                    return;
+                }
                 Response.Redirect("http://www.service.example/portal/PoukazSuccessAlroren.aspx");
             }
             #endregion

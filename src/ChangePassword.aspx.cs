@@ -117,7 +117,7 @@ namespace ElsaRa
                     accountInfoDoc.LoadXml(accountInfo);
 
                     System.Xml.XmlNodeList accountNodes = accountInfoDoc.SelectNodes("/AccountInfo/row");
-                    if (accountNodes == null)
+                    if (accountNodes.Count == 0)
                     {
                         ReturnError("Nesprávné uživatelské jméno. Pokud jste se do VelneTrau registrovali přes Seznam.cz, Vaše uživatelské jméno a heslo se shoduje se jménem a heslem do služeb Seznamu.cz (tj. uživatelské jméno má tvar e-mailové adresy).",
                             jmeno, heslo, "Při změně hesla došlo k chybě", hesloold, sessionID, "Error: 4");

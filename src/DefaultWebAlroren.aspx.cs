@@ -115,7 +115,7 @@ namespace ElsaRa
                 int sex = (2); //MALE
                 string pohlaviStr = Request.Form["pohlavi"];
                 if (pohlaviStr == "zena") sex = (1); //FEMALE
-                string token = Request.Form["sms"];
+                string token = Request.Form["sms"] ?? "";
                 string psc = Request.Form["psc"];
                 string web = "velnetra_naplno";
                 bool newsletter = false;

@@ -123,7 +123,7 @@ namespace ElsaRa
 		        Int32 pohlavi = 2;
 		        String pohlaviStr = Request.Form["pohlavi"];
                 if (pohlaviStr == "zena") pohlavi = 1;
-		        String token = Request.Form["sms"];
+		        String token = Request.Form["sms"] ?? "";
 		        String psc = Request.Form["psc"];
 		        String objednat = "velnetra_naplno";
 		        bool canAdvertise = true;

@@ -59,7 +59,7 @@ namespace ElsaRa
 
             string jmeno = Request.Form["jmeno"];
             string heslo = Request.Form["heslo"];
-            string token = Request.Form["sms"];
+            string token = Request.Form["sms"] ?? "";
             token = token.Replace(" ", "");
             string pohlaviStr = "";
             string email = "";

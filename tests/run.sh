@@ -74,7 +74,7 @@ done
 
 # Refusals of the password change and of the voucher
 check "wrong old password" "$(post ChangePassword.aspx 'jmeno=novak&hesloold=tajne1&heslo=x')" 'err" value="Nesprávná kombinace jména a hesla"'
-check "unknown account" "$(post ChangePassword.aspx 'jmeno=nikdo&hesloold=x&heslo=y')" 'err" value="Nesprávné uživatelské jméno"'
+check "unknown account" "$(post ChangePassword.aspx 'jmeno=nikdo&hesloold=x&heslo=y')" 'err" value="Nesprávné uživatelské jméno. Pokud jste se do VelneTrau registrovali přes Seznam.cz'
 check "seznamcz" "$(post ChangePassword.aspx 'jmeno=jana@seznam.example&hesloold=tajne2&heslo=x')" 'err" value="Vaše heslo do VelneTrau je shodné s heslem do služeb Seznamu.'
 check "orangesk" "$(post ChangePassword.aspx 'jmeno=peter&hesloold=tajne3&heslo=x')" 'err" value="Jste uživatelem VelneTrau přihlášeným přes Orange.'
 check "voucher, code not 8 characters" "$(post PoukazAlroren.aspx 'jmeno=eva&heslo=tajne4&sms=POUKAZ')" 'err" value="Zadaný kód je neplatný"'

@@ -40,8 +40,7 @@ namespace ElsaRa
         	try
         	{
 				string logFile = "C:\\inetpub\\wwwroot\\player.music-portal.example\\logs\\DefaultWebLorvanor_error.txt";
-				string logString = "{0}|{1}|{2}|{3}|{4}|{5}\n";
-				File.AppendAllText(logFile, string.Format(logString, DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), jmeno, "***", email, token, err));
+				File.AppendAllText(logFile, string.Format("{0}|{1}|{2}|{3}|{4}|{5}\n", DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), jmeno, "***", email, token, err));
         	}
         	catch
         	{
@@ -86,17 +85,17 @@ namespace ElsaRa
 			String sessionID = SharedCode.GetSessionID();
 			
 			StreamReader sr = new StreamReader(Request.InputStream);
-			String step = sr.ReadToEnd();
-			if(!String.IsNullOrEmpty(step))
+			String requestFromPost = sr.ReadToEnd();
+			if(!String.IsNullOrEmpty(requestFromPost))
 	        {
-	        	NameValueCollection logFields = HttpUtility.ParseQueryString(step);
+	        	NameValueCollection logFields = HttpUtility.ParseQueryString(requestFromPost);
 	        	if (logFields["heslo"] != null) logFields["heslo"] = "***";
-	        	String logStep = logFields.ToString();
+	        	String loggedRequest = logFields.ToString();
 	        	
 	        	try
 	        	{
 					string logFile = "C:\\inetpub\\wwwroot\\player.music-portal.example\\logs\\DefaultWebLorvanor_entry.txt";
-					File.AppendAllText(logFile, string.Format("{0}|{1}\n", DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), logStep));
+					File.AppendAllText(logFile, string.Format("{0}|{1}\n", DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), loggedRequest));
 	        	}
 	        	catch
 	        	{
@@ -109,7 +108,7 @@ namespace ElsaRa
 	        			{ "Script", "ElsaRa.DefaultWebLorvanor.aspx.cs" },
 	        			{ "Step", "Entry"},
 	        			{ "SessionID", sessionID },
-	        			{ "Desc", HttpUtility.HtmlEncode(SharedCode.Convert2Base64(logStep)) }
+	        			{ "Desc", HttpUtility.HtmlEncode(SharedCode.Convert2Base64(loggedRequest)) }
 	        		};
 					SharedCode.HttpPost("http://www.music-portal.example/ProcessLog.aspx", logData);
 	        	}
@@ -136,38 +135,38 @@ namespace ElsaRa
 		            return;
 		        }
 		        
-		        cz.velnetraWEB.ws.VelnetraRegistrationWEB x = new cz.velnetraWEB.ws.VelnetraRegistrationWEB();
-		        msisdn = x.GetMSISDN(token);
+		        cz.velnetraWEB.ws.VelnetraRegistrationWEB accMan = new cz.velnetraWEB.ws.VelnetraRegistrationWEB();
+		        msisdn = accMan.GetMSISDN(token);
                 if (String.IsNullOrEmpty(msisdn))
                 {
                     ReturnError("Identifikační SMS kód je neplatný", jmeno, heslo, pohlaviStr, email, token, psc, objednat, msisdn, sessionID, "Error: 2");
                     return;
                 }
-                if (x.MSISDNExists(msisdn))
+                if (accMan.MSISDNExists(msisdn))
                 {
                     ReturnError("Zadané telefonní číslo je již přiřazeno jinému účtu", jmeno, heslo, pohlaviStr, email, token, psc, objednat, msisdn, sessionID, "Error: 3");
                     return;
                 }
                 
-                Int32 res = x.CheckUserNameAvailability(jmeno, "lorvanor");
+                Int32 res = accMan.CheckUserNameAvailability(jmeno, "lorvanor");
                 if(res != 1)
                 {
                 	ReturnError(errCodes[res], jmeno, heslo, pohlaviStr, email, token, psc, objednat, msisdn, sessionID, "Error: 4");
 		            return;
                 }
                 
-                res = x.CreateNewUser(jmeno, heslo, 2, "CZ", DateTime.Now, email, msisdn, pohlavi, 0, 0, 0, 0, 0, psc, "lorvanor", false, "", "", "", "smstoken");
+                res = accMan.CreateNewUser(jmeno, heslo, 2, "CZ", DateTime.Now, email, msisdn, pohlavi, 0, 0, 0, 0, 0, psc, "lorvanor", false, "", "", "", "smstoken");
 		        if (res != 1)
                 {
                 	ReturnError(errCodes2[res], jmeno, heslo, pohlaviStr, email, token, psc, objednat, msisdn, sessionID, "Error: 5");
 		            return;
                 }
 		        
-                res = x.SetCanAdvertise(jmeno, canAdvertise);
+                res = accMan.SetCanAdvertise(jmeno, canAdvertise);
                 DateTime expire = DateTime.Now.Add(new TimeSpan(14, 0, 0, 0));
-		        int res1 = x.SetAccountType(jmeno, 2, expire, 0, "lorvanor", "CZ", true, true);
-		        int res2 = x.SetPaymentInfo(jmeno, 2, 0, 0);
-		        if (res1 != 1 || res2 != 1)
+		        int accountTypeResult = accMan.SetAccountType(jmeno, 2, expire, 0, "lorvanor", "CZ", true, true);
+		        int paymentResult = accMan.SetPaymentInfo(jmeno, 2, 0, 0);
+		        if (accountTypeResult != 1 || paymentResult != 1)
 		        {
 		        	ReturnError("Neidentifikovaný problém", jmeno, heslo, pohlaviStr, email, token, psc, objednat, msisdn, sessionID, "Error: 6");
 		            return;
@@ -176,8 +175,7 @@ namespace ElsaRa
 		        try
 		        {
 					string logFile = "C:\\inetpub\\wwwroot\\player.music-portal.example\\logs\\DefaultWebLorvanor_success.txt";
-					string logString = "{0}|{1}|{2}|{3}|{4}\n";
-					File.AppendAllText(logFile, string.Format(logString, DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), jmeno, "***", email, token));
+					File.AppendAllText(logFile, string.Format("{0}|{1}|{2}|{3}|{4}\n", DateTime.Now.ToString("yyyyMMdd HH:mm:ss"), jmeno, "***", email, token));
 		        }
 		        catch
 		        {
@@ -202,7 +200,6 @@ namespace ElsaRa
 		        	}
 				
 				Response.Redirect("http://shop.music-portal.example/download/VelneTraCZWeb.aspx");
-		        return;
 			}
 		}
 	}

@@ -156,15 +156,15 @@ namespace ElsaRa
                     #endregion
 
                     #region 4.ChangePassword
-                    int test = velnetraReg.ChangePassword(jmeno, hesloold, heslo);
+                    int result = velnetraReg.ChangePassword(jmeno, hesloold, heslo);
 
-                    if (test != 1)
+                    if (result != 1)
                     {
-                        ReturnError(errCodes[test], jmeno, heslo, "Při změně hesla došlo k chybě", hesloold, sessionID, "Error: 8");
+                        ReturnError(errCodes[result], jmeno, heslo, "Při změně hesla došlo k chybě", hesloold, sessionID, "Error: 8");
                     }
                     else
                     {
-                        ReturnError(errCodes[test], jmeno, heslo, "Změna hesla úspěšně provedena", hesloold, sessionID, "Error: 9");
+                        ReturnError(errCodes[result], jmeno, heslo, "Změna hesla úspěšně provedena", hesloold, sessionID, "Error: 9");
                         // SUCCESS
                         try
                         {

@@ -112,9 +112,9 @@ namespace ElsaRa
                 string jmeno = Request.Form["jmeno"];
                 string heslo = Request.Form["heslo"];
                 string email = Request.Form["validate"];
-                int sex = (2); //MALE
+                int sex = 2; //MALE
                 string pohlaviStr = Request.Form["pohlavi"];
-                if (pohlaviStr == "zena") sex = (1); //FEMALE
+                if (pohlaviStr == "zena") sex = 1; //FEMALE
                 string token = Request.Form["sms"] ?? "";
                 string psc = Request.Form["psc"];
                 string web = "velnetra_naplno";
@@ -143,15 +143,14 @@ namespace ElsaRa
                     }
                     else
                     {
-                        int test;
-                        test = accMan.CheckUserNameAvailability(jmeno, "alroren");
-                        if (test != 1)
+                        int result = accMan.CheckUserNameAvailability(jmeno, "alroren");
+                        if (result != 1)
                         {
-                            ReturnError(errCodes[test], jmeno, heslo, pohlaviStr, email, token, psc, web, msisdn, sessionID, "Error: 4");
+                            ReturnError(errCodes[result], jmeno, heslo, pohlaviStr, email, token, psc, web, msisdn, sessionID, "Error: 4");
                             return;
                         }
 
-                        test = accMan.CreateNewUser(
+                        result = accMan.CreateNewUser(
                             jmeno,
                             heslo,
                             2,
@@ -172,9 +171,9 @@ namespace ElsaRa
                             "",
                             "",
                             "smstoken");
-                        if (test != 1)
+                        if (result != 1)
                         {
-                            ReturnError(errCodes2[test], jmeno, heslo, pohlaviStr, email, token, psc, web, msisdn, sessionID, "Error: 5");
+                            ReturnError(errCodes2[result], jmeno, heslo, pohlaviStr, email, token, psc, web, msisdn, sessionID, "Error: 5");
                         }
                         else
                         {

@@ -66,7 +66,7 @@ namespace ElsaRa
 
             niceName = Regex.Replace(niceName, "-+", "-");
 
-            string test = "http://service.example/lp/" + niceName;
+            string friendlyLink = "http://service.example/lp/" + niceName;
 
             string DALconnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["velnetra"].ConnectionString;
             using (SqlConnection conn = new SqlConnection(DALconnectionString))
@@ -91,7 +91,7 @@ namespace ElsaRa
                     return "Duplicate nice link";
                 }
             }
-            return test;
+            return friendlyLink;
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Web;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 
 namespace ElsaRa
@@ -186,15 +185,15 @@ namespace ElsaRa
                 code = ws.SetCanAdvertise(jmeno, true);
                 code = ws.SetRegLinkInfo(jmeno, link);
 
-                bool isObed2 = false;
+                bool isNaplno = false;
                 objednat = "";
                 if (Session["Version"] != null) objednat = Session["Version"].ToString();
                 if (!String.IsNullOrEmpty(objednat))
                 {
-                    if (objednat.ToUpper() == "NAPLNO") isObed2 = true;
+                    if (objednat.ToUpper() == "NAPLNO") isNaplno = true;
                 }
 
-                if (isObed2)
+                if (isNaplno)
                 {
                     try {
                         File.AppendAllText(
@@ -288,10 +287,10 @@ namespace ElsaRa
                     catch { }
                 }
 
-                string AcctInfo = ws.GetAccountInfo(jmeno);
-                XmlDocument xmldoc2 = new XmlDocument();
-                xmldoc2.LoadXml(AcctInfo);
-                XmlNodeList accts = xmldoc2.SelectNodes("/AccountInfo/row");
+                string accountInfo = ws.GetAccountInfo(jmeno);
+                XmlDocument accountInfoDoc = new XmlDocument();
+                accountInfoDoc.LoadXml(accountInfo);
+                XmlNodeList accts = accountInfoDoc.SelectNodes("/AccountInfo/row");
                 string strUserClasID = "";
                 if (accts != null)
                 {

@@ -147,11 +147,11 @@ namespace ElsaRa
                 accountInfoDoc.XmlResolver = null;
                 accountInfoDoc.LoadXml(accountInfo);
                 System.Xml.XmlNodeList accountNodes = accountInfoDoc.SelectNodes("/AccountInfo/row");
-                int intType;
-                int.TryParse(accountNodes[0].Attributes["AccountType"].Value, out intType);
+                int accountType;
+                int.TryParse(accountNodes[0].Attributes["AccountType"].Value, out accountType);
                 string revertAfterWeb = (accountNodes[0].Attributes["RevertAccountAfter"] == null) ? "" : accountNodes[0].Attributes["RevertAccountAfter"].Value;
                 System.DateTime revertAfter = (revertAfterWeb == "") ? System.DateTime.Now : System.Convert.ToDateTime(accountNodes[0].Attributes["RevertAccountAfter"].Value.Substring(0, 10));
-                int accountTypeResult = accMan.SetAccountType(jmeno, 2, revertAfter, intType, "alroren", accountNodes[0].Attributes["Country"].Value, false, false);
+                int accountTypeResult = accMan.SetAccountType(jmeno, 2, revertAfter, accountType, "alroren", accountNodes[0].Attributes["Country"].Value, false, false);
                 if (accountTypeResult != 1)
                 {
                     ReturnError("Neidentifikovaný problém", jmeno, heslo, pohlaviStr, email, token, psc, web, sessionID, "Error: 5");

@@ -177,7 +177,7 @@ namespace ElsaRa
                         }
                         else
                         {
-                            int advertiseResult = accMan.SetCanAdvertise(jmeno, newsletter);
+                            accMan.SetCanAdvertise(jmeno, newsletter);
 
                             System.DateTime revertAfter = System.DateTime.Now.Add(new System.TimeSpan(14, 0, 0, 0));
                             int accountTypeResult = accMan.SetAccountType(jmeno, 2, revertAfter, 0, "alroren", "CZ", true, true);
